@@ -1,0 +1,9 @@
+/*
+ * Declares an ad type enumeration that holds a single member, A_Null.
+ */
+using UnityEngine;
+
+public enum AdvertisementType
+{
+    A_Null,
+}

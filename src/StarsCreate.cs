@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Editor tool: holding Q lays a star whenever the player has moved more than dis from the last
+/// one.
+/// </summary>
+public class StarsCreate : MonoBehaviour {
+
+    public GameObject starsClone;
+	// Use this for initialization
+	void Start () {
+		
+	}
+
+    private bool isCreate = false;
+
+    [Tooltip("间隔")]
+    public float dis = 1;
+    private Vector3 lastPoint = Vector3.zero;
+    // Update is called once per frame
+    void Update () {
+		if (Input.GetKeyDown(KeyCode.Q))
+        {
+            isCreate = true;
+            // This flag is set but never cleared here, so StarGuide collection stays off after the
+            // first press.
+            GameController.GetGameController().isCreateStars = true;
+        }
+        if (Input.GetKeyUp(KeyCode.Q))
+        {
+            isCreate = false;
+        }
+	    if (isCreate && Vector3.Distance(Player.instance.transform.position, lastPoint) > dis)
+	    {
+	        lastPoint = Player.instance.transform.position;
+            GameObject clone = Instantiate(starsClone);
+            clone.transform.SetParent(transform);
+	        clone.transform.position = lastPoint;
+            clone.SetActive(true);
+	    }
+	}
+    
+}
