@@ -1,7 +1,7 @@
 /*
- * Counts seconds from Start and formats them as a clock string. A coroutine refreshes the string
- * and then adds one each second, and SetTime and AddTime change the count directly. Each whole
- * minute seen at a refresh sends a Game Time analytics event.
+ * Counts seconds from Start and shows them as a clock string in the Text on its object. A
+ * coroutine refreshes the string and then adds one each second, and SetTime and AddTime change
+ * the count directly. Each whole minute seen at a refresh sends a Game Time analytics event.
  */
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -91,5 +91,6 @@ public class AdvertisementTimeText : MonoBehaviour
         {
             timeString = string.Format("{0:D2}:{1:D2}", timeSpan.Minutes, timeSpan.Seconds);
         }
+        GetComponent<Text>().text = timeString;
     }
 }

@@ -174,14 +174,15 @@ public class CanvasScript : MonoBehaviour {
         if (!SceneManager.GetActiveScene ().name.Contains ("s")) {
             // int.Parse throws if a scene name has no "s" and is not a number.
             if (int.Parse (SceneManager.GetActiveScene ().name) >= 200) {
-                if (Prefs.GetLevelPass(Prefs.RaceLevel) == 0) {
-                    Prefs.SetLevelPass(Prefs.RaceLevel);
+                if (Prefs.GetLevelPass(199 + Prefs.RaceLevel) == 0) {
+                    Prefs.SetLevelPass(199 + Prefs.RaceLevel);
                     Prefs.PassRaceLevel ++;
                 }
             } else {
                 if (Prefs.GetLevelPass(Prefs.CurLevel) == 0) {
                     Prefs.PassLevel ++; // increase the level pass variable
                     Prefs.SetLevelPass(Prefs.CurLevel);
+                    PlayerPrefs.SetString(Prefs.CurLevel.ToString(), "1"); // opens the next level in LevelSelection
                 }
             }
         } else {
@@ -437,9 +438,9 @@ public class CanvasScript : MonoBehaviour {
 
         } else {
             Prefs.RaceLevel = Prefs.PassRaceLevel;
-            // Race levels cycle through scenes 200 to 200+MaxRace-1: with MaxRace 5 and
-            // PassRaceLevel 207, this loads scene 202.
-            SceneManager.LoadScene ((Prefs.PassRaceLevel - 200) % ConfigController.Config.MaxRace + 200 + "");
+            // Race levels cycle through scenes 200 to 200+MaxRace-1, as in Menu: with MaxRace 5 and
+            // PassRaceLevel 7, this loads scene 201.
+            SceneManager.LoadScene ((Prefs.PassRaceLevel - 1) % ConfigController.Config.MaxRace + 200 + "");
             return;
         }
         if (Prefs.CurLevel >= Prefs.WinAdLevel && typeADShow == 1) {

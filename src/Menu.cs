@@ -15,10 +15,11 @@ public class Menu : MonoBehaviour {
     private void Awake() {
         Application.targetFrameRate = 60;
         // Creates the shared GameMaster only when no UrlController exists yet, so returning to the
-        // menu doesn't duplicate it.
+        // menu doesn't duplicate it. It is kept across scenes, and the ad manager starts with it.
         if (UrlController.instance == null) {
             GameObject gameM = Instantiate(Resources.Load<GameObject>("Prefab/GameMaster"));
-
+            DontDestroyOnLoad(gameM);
+            Advertisement.GetAdvertisement();
         }
     }
     void Start() {

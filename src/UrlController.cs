@@ -50,6 +50,10 @@ public class UrlController : MonoBehaviour
         // The form is filled from the dictionary during the coroutine's first step, which
         // StartCoroutine runs at once, so callers may clear the shared dictionary right after
         // starting it.
+        // GAME_SERVER, where it is set, takes the place of the server address in the links above.
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+        if (!string.IsNullOrEmpty(server))
+            url = server.TrimEnd('/') + url.Substring(url.IndexOf("/index.php"));
         WWWForm form = new WWWForm();
         /*添加data按照已有fo提交键值对即可*/
         foreach (var p in postData)
@@ -97,15 +101,17 @@ public class UrlController : MonoBehaviour
     }
 
     /// <summary>
-    /// Resolves the local host name and returns the third address in its address list as text.
+    /// Resolves the local host name and returns the third address in its address list as text, or
+    /// the last one where the list is shorter.
     /// </summary>
     public string GetIP()
     {
         var _hostName = Dns.GetHostName();
         var _ipEntry = Dns.GetHostEntry(_hostName);
         var _addr = _ipEntry.AddressList;
-        Debug.Log(_addr.Length + " " + _addr[2].ToString());
-        return _addr[2].ToString();
+        var _ip = _addr[Math.Min(2, _addr.Length - 1)].ToString();
+        Debug.Log(_addr.Length + " " + _ip);
+        return _ip;
     }
 
     /// <summary>

@@ -1,0 +1,49 @@
+/*
+ * The load-and-show course the DAP ad stand-ins share: an ad loads in a later frame; showing a
+ * loaded ad reports it shown and, some seconds later, ended; showing none reports error 1001.
+ * Callbacks come on the main thread, through Loom.
+ */
+using System;
+using UnityEngine;
+
+namespace DAP
+{
+    public abstract class AdStandIn
+    {
+        readonly string kind;
+        readonly int pid;
+        protected bool loaded;
+
+        protected AdStandIn(string kind, int pid)
+        {
+            this.kind = kind;
+            this.pid = pid;
+        }
+
+        protected void Load(Action received)
+        {
+            Loom.QueueOnMainThread(() =>
+            {
+                loaded = true;
+                received();
+            });
+        }
+
+        protected void Show(Action shown, float seconds, Action ended, Action<int> error)
+        {
+            if (!loaded)
+            {
+                Loom.QueueOnMainThread(() => error(1001));
+                return;
+            }
+            loaded = false;
+            Debug.Log("[ad] " + kind + " " + pid + " shown");
+            Loom.QueueOnMainThread(shown);
+            Loom.QueueOnMainThread(() =>
+            {
+                Debug.Log("[ad] " + kind + " " + pid + " ended");
+                ended();
+            }, seconds);
+        }
+    }
+}
