@@ -20,11 +20,11 @@ using Xunit;
 
 public sealed class TestGame : IDisposable
 {
-    /// <summary>Wins the generic level just loaded: five swings, hook to hook, to the finish, then the panel.</summary>
+    /// <summary>Wins the generic level just loaded: five swings, hook to hook, to the finish, then the panel and its stars.</summary>
     public static readonly string[] Swing =
     {
         "wait 0.7", "down", "wait 1.1", "up", "wait 0.4", "down", "wait 0.8", "up", "wait 0.4", "down", "wait 0.8", "up",
-        "wait 0.4", "down", "wait 0.8", "up", "wait 0.4", "down", "wait 0.8", "up", "wait 3"
+        "wait 0.4", "down", "wait 0.8", "up", "wait 0.4", "down", "wait 0.8", "up", "wait 4.5"
     };
 
     public readonly string DataFolder;
@@ -84,6 +84,11 @@ public sealed class TestGame : IDisposable
         foreach (string line in lines) commands.Execute(line);
         return output.ToString();
     }
+
+    /// <summary>Registration done, then into the current level from the menu's Play button.</summary>
+    public string Play(params string[] lines) => Run(new[] { "wait 1", "click Play Menu.LevelSelection" }.Concat(lines).ToArray());
+
+    public static bool Active(string path) => Find(path) is GameObject go && go.activeInHierarchy;
 
     public static bool Logged(string text) => Engine.Log.Any(line => line.Contains(text));
 
