@@ -124,9 +124,9 @@ namespace UnityEngine
                 pendingScene = null;
                 LoadSceneNow(scene);
             }
-            // While a download is under way the frames keep to real time, so replies arrive as fast
-            // as they would in a running game.
-            if (WWW.Pending) Thread.Sleep((int)(FrameTime * 1000));
+            // A download under way ends before the next frame (at most in the client's timeout), so
+            // a reply comes one frame after its request, as from a server close by, on every run.
+            while (WWW.Pending) Thread.Sleep(1);
         }
 
         /// <summary>The application goes to the background (true) or comes back (false).</summary>
