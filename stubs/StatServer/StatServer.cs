@@ -64,24 +64,33 @@ public class StatServer
 
     void Serve()
     {
-        while (true)
+        while (listener.IsListening)
         {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); }
-            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { return; }
-            string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
-                .Select(pair => pair.Split('=', 2))
-                .ToDictionary(pair => WebUtility.UrlDecode(pair[0]), pair => pair.Length > 1 ? WebUtility.UrlDecode(pair[1]) : "");
-            string action = context.Request.QueryString["a"];
-            string reply = context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/index.php" ? Answer(action, form) : null;
-            lock (Output) Output.WriteLine("[server] " + action + " " + string.Join(" ", form.Where(f => f.Key != "GameData").Select(f => f.Key + "=" + f.Value)) +
-                                           " -> " + (reply == null ? "404" : reply.Length > 60 ? reply.Substring(0, 60) + "..." : reply));
-            context.Response.StatusCode = reply == null ? 404 : 200;
-            byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "unknown action");
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            try
+            {
+                Handle(listener.GetContext());
+            }
+            catch (Exception e)
+            {
+                if (listener.IsListening) lock (Output) Output.WriteLine("[server] " + e.Message);
+            }
         }
+    }
+
+    void Handle(HttpListenerContext context)
+    {
+        string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+        Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
+            .Select(pair => pair.Split('=', 2))
+            .ToDictionary(pair => WebUtility.UrlDecode(pair[0]), pair => pair.Length > 1 ? WebUtility.UrlDecode(pair[1]) : "");
+        string action = context.Request.QueryString["a"];
+        string reply = context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/index.php" ? Answer(action, form) : null;
+        lock (Output) Output.WriteLine("[server] " + action + " " + string.Join(" ", form.Where(f => f.Key != "GameData").Select(f => f.Key + "=" + f.Value)) +
+                                       " -> " + (reply == null ? "404" : reply.Length > 60 ? reply.Substring(0, 60) + "..." : reply));
+        context.Response.StatusCode = reply == null ? 404 : 200;
+        byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "unknown action");
+        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        context.Response.Close();
     }
 
     string Field(Dictionary<string, string> form, string name) => form.TryGetValue(name, out string value) ? value : "";
