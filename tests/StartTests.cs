@@ -1,8 +1,31 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using UnityEngine.UI;
 using Xunit;
 
 public class StartTests
 {
+    [Fact]
+    public void TheHostOpensTheMenuAndPlaysTypedCommands()
+    {
+        using var game = new TestGame();
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true
+        };
+        using Process host = Process.Start(start);
+        host.StandardInput.Write("wait 1\nclick Play Menu.LevelSelection\nwait 0.1\nshow\nquit\nshow\n");
+        host.StandardInput.Close();
+        string output = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+        Assert.Contains("scene 1  time 1.12", output);
+        Assert.Contains("Canvas/Level/lvl \"Level - 1\"", output);
+        Assert.Contains("UserID=1", output);
+        Assert.EndsWith("> quit\nthe game quit\n", output);
+    }
+
     [Fact]
     public void ProgressIsKeptAcrossRuns()
     {

@@ -160,24 +160,22 @@ namespace UnityEngine
             Logged?.Invoke(line);
         }
 
+        static Action Builder(string name)
+        {
+            Action build = SceneBuilder?.Invoke(name);
+            if (build == null) Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+            return build;
+        }
+
         internal static void LoadScene(string name)
         {
-            if (SceneBuilder?.Invoke(name) == null)
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-                return;
-            }
-            pendingScene = name;
+            if (Builder(name) != null) pendingScene = name;
         }
 
         static void LoadSceneNow(string name)
         {
-            Action build = SceneBuilder?.Invoke(name);
-            if (build == null)
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-                return;
-            }
+            Action build = Builder(name);
+            if (build == null) return;
             foreach (GameObject root in roots.Where(r => !r.keep).ToList()) DestroyNow(root);
             ActiveScene = name;
             var kept = roots.ToList();

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float gravityScale = 1;
         public bool freezeRotation;
         [SerializeField] RigidbodyType2D type;
 
@@ -126,7 +125,7 @@ namespace UnityEngine
             foreach (Rigidbody2D body in live.SelectMany(go => go.GetComponents<Rigidbody2D>()))
             {
                 if (body.bodyType == RigidbodyType2D.Static) continue;
-                if (body.bodyType == RigidbodyType2D.Dynamic) body.velocity += gravity * body.gravityScale * dt;
+                if (body.bodyType == RigidbodyType2D.Dynamic) body.velocity += gravity * dt;
                 body.transform.position += (Vector3)(body.velocity * dt);
                 if (!body.freezeRotation) body.transform.Rotate(0, 0, body.angularVelocity * dt);
             }

@@ -35,7 +35,7 @@ namespace UnityEngine
         public static int height => 720;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -61,8 +61,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        None, Escape = 27,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
@@ -182,7 +181,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Write(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Engine.Write("Warning: " + message);
         public static void LogError(object message) => Engine.Write("Error: " + message);
 
         public static void LogException(Exception exception) =>
