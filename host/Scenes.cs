@@ -239,9 +239,9 @@ public static class Scenes
         Add<MagnetScript>(Node("Magnet", null, 20, 6), m => m.startsEffect = Prefab("Effects/Stars"));
         Add<StarsCreate>(Node("StarsCreate"), s => s.starsClone = Prefab("Effects/Star"));
 
-        GameObject wind = Node("Wind", null, 30, 16);
+        GameObject wind = Node("Wind", null, 8, -2);
         wind.transform.localRotation = Quaternion.Euler(0, 0, 90);
-        Add<BoxCollider2D>(wind, b => { b.isTrigger = true; b.size = new Vector2(4, 4); });
+        Add<BoxCollider2D>(wind, b => { b.isTrigger = true; b.size = new Vector2(4, 6); });
         Add<FlyerSprit>(wind);
         GameObject mover = Node("ObstacleMove", null, 8, 18, tag: "GameOver");
         Add<BoxCollider2D>(mover, b => b.isTrigger = true);

@@ -14,7 +14,7 @@ public class PieceTests
     {
         using var game = new TestGame();
         game.Play("wait 0.6");
-        PlayerAt(new Vector3(30, 16));
+        PlayerAt(new Vector3(8, -2));
         game.Run("wait 0.1");
         Assert.Equal(new Vector2(0, 10), Player.instance.rb2d.velocity);
         Assert.True(TestGame.Logged("OnTriggerStay2D(0.0, 10.0)"));
