@@ -94,9 +94,7 @@ public sealed class TestGame : IDisposable
 
     public static T Live<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
-    static IEnumerable<GameObject> Tree(GameObject go) => new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(child => Tree(child.gameObject)));
-
-    public static T[] All<T>() => Engine.Roots.SelectMany(Tree).Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ToArray();
+    public static T[] All<T>() => Engine.LiveObjects().SelectMany(go => go.GetComponents<T>()).ToArray();
 
     public static GameObject Find(string path)
     {

@@ -185,7 +185,8 @@ namespace UnityEngine
             foreach (GameObject root in roots.Except(kept).ToList()) Awaken(root);
         }
 
-        internal static IEnumerable<GameObject> LiveObjects() => roots.ToList().SelectMany(Live);
+        /// <summary>Every object in play: active, not an asset, parents before their children.</summary>
+        public static IEnumerable<GameObject> LiveObjects() => roots.ToList().SelectMany(Live);
 
         static IEnumerable<GameObject> Live(GameObject go)
         {
