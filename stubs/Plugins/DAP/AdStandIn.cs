@@ -1,7 +1,7 @@
 /*
- * The load-and-show course the DAP ad stand-ins share: an ad loads in a later frame; showing a
- * loaded ad reports it shown and, some seconds later, ended; showing none reports error 1001.
- * Callbacks come on the main thread, through Loom.
+ * The load-and-show course the ad stand-ins (DAP's and Google Mobile Ads') share: an ad loads in
+ * a later frame; showing a loaded ad reports it shown and, some seconds later, ended; showing none
+ * reports error 1001. Callbacks come on the main thread, through Loom.
  */
 using System;
 using UnityEngine;
@@ -11,13 +11,13 @@ namespace DAP
     public abstract class AdStandIn
     {
         readonly string kind;
-        readonly int pid;
+        protected object id;
         protected bool loaded;
 
-        protected AdStandIn(string kind, int pid)
+        protected AdStandIn(string kind, object id)
         {
             this.kind = kind;
-            this.pid = pid;
+            this.id = id;
         }
 
         protected void Load(Action received)
@@ -37,11 +37,11 @@ namespace DAP
                 return;
             }
             loaded = false;
-            Debug.Log("[ad] " + kind + " " + pid + " shown");
+            Debug.Log("[ad] " + kind + " " + id + " shown");
             Loom.QueueOnMainThread(shown);
             Loom.QueueOnMainThread(() =>
             {
-                Debug.Log("[ad] " + kind + " " + pid + " ended");
+                Debug.Log("[ad] " + kind + " " + id + " ended");
                 ended();
             }, seconds);
         }

@@ -2,7 +2,7 @@
  * Stand-in for the Google Mobile Ads SDK: ad requests, the event arguments, the rewarded video,
  * the interstitial and the banner. A requested ad loads in a later frame; a shown interstitial is
  * closed by the player after three seconds; a shown rewarded video is watched to its end in five
- * seconds and rewards the player before it closes. Events come on the main thread, through Loom.
+ * seconds and rewards the player before it closes. They share the DAP stand-ins' course (AdStandIn).
  */
 using System;
 using DAP;
@@ -41,11 +41,11 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition { Top, Bottom }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : AdStandIn
     {
         static RewardBasedVideoAd instance;
-        bool loaded;
-        string adUnitId;
+
+        RewardBasedVideoAd() : base("AdMob rewarded video", null) { }
 
         public static RewardBasedVideoAd Instance
         {
@@ -57,56 +57,28 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            this.adUnitId = adUnitId;
-            Loom.QueueOnMainThread(() => loaded = true);
+            id = adUnitId;
+            Load(() => { });
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
+        public bool IsLoaded() => loaded;
 
-        public void Show()
+        public void Show() => Show(() => { }, 5f, () =>
         {
-            if (!loaded) return;
-            loaded = false;
-            Debug.Log("[ad] AdMob rewarded video " + adUnitId + " playing");
-            Loom.QueueOnMainThread(() =>
-            {
-                Debug.Log("[ad] AdMob rewarded video " + adUnitId + " watched to the end");
-                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
-                if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
-            }, 5f);
-        }
+            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }, code => { });
     }
 
-    public class InterstitialAd
+    public class InterstitialAd : AdStandIn
     {
-        readonly string adUnitId;
-        bool loaded;
+        public InterstitialAd(string adUnitId) : base("AdMob interstitial", adUnitId) { }
 
-        public InterstitialAd(string adUnitId)
-        {
-            this.adUnitId = adUnitId;
-        }
+        public void LoadAd(AdRequest request) => Load(() => { });
 
-        public void LoadAd(AdRequest request)
-        {
-            Loom.QueueOnMainThread(() => loaded = true);
-        }
+        public bool IsLoaded() => loaded;
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (!loaded) return;
-            loaded = false;
-            Debug.Log("[ad] AdMob interstitial " + adUnitId + " shown");
-            Loom.QueueOnMainThread(() => Debug.Log("[ad] AdMob interstitial " + adUnitId + " closed"), 3f);
-        }
+        public void Show() => Show(() => { }, 3f, () => { }, code => { });
     }
 
     public class BannerView
