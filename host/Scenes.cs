@@ -243,6 +243,9 @@ public static class Scenes
         wind.transform.localRotation = Quaternion.Euler(0, 0, 90);
         Add<BoxCollider2D>(wind, b => { b.isTrigger = true; b.size = new Vector2(4, 6); });
         Add<FlyerSprit>(wind);
+        GameObject field = Node("ForceField", null, 30, 10);
+        Add<BoxCollider2D>(field, b => { b.isTrigger = true; b.size = new Vector2(4, 2); });
+        Add<ForceField>(field);
         GameObject mover = Node("ObstacleMove", null, 8, 18, tag: "GameOver");
         Add<BoxCollider2D>(mover, b => b.isTrigger = true);
         Add<ObstacleMove>(mover, o => { o.type = ObstacleMoveType.O_MoveTo; o.moveDistance = new Vector2(4, 0); });

@@ -44,6 +44,7 @@ public class LevelSelection : MonoBehaviour {
         // scene "3". A non-numeric name makes int.Parse throw.
         string level = EventSystem.current.currentSelectedGameObject.name;
         if (PlayerPrefs.GetString((int.Parse(level) - 1).ToString()) == "1") {
+            Prefs.CurLevel = int.Parse(level);
             SceneManager.LoadScene(level);
             UrlController.instance.UploadGameMove("LevelSelection", "LevelButtonClicked", new Dictionary<string, object>() { { "level", level } }, null);
         } else {

@@ -160,7 +160,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void LevelSelectionOpensPassedLevelsOnly()
+    public void LevelSelectionOpensPassedLevelsOnlyAndPlaysTheChosenOne()
     {
         using var game = new TestGame();
         game.Play(TestGame.Swing);
@@ -170,8 +170,15 @@ public class LevelTests
         Assert.False(TestGame.Find("Canvas/3").GetComponent<Button>().enabled);
         game.Run("click 3 LevelSelection.LevelButtonClicked");
         Assert.True(TestGame.Logged("Need to unlock"));
-        game.Run("click 2 LevelSelection.LevelButtonClicked");
+        game.Run("click 2 LevelSelection.LevelButtonClicked", "wait 0.1");
         Assert.Equal("2", Engine.ActiveScene);
+        Assert.Equal("Level - 2", Text("Canvas/Level/lvl"));
+        game.Run("call CanvasScript.LevelSelection", "wait 0.1", "click 1 LevelSelection.LevelButtonClicked", "wait 0.1");
+        Assert.Equal("Level - 1", Text("Canvas/Level/lvl"));
+        game.Run(TestGame.Swing);
+        Assert.True(TestGame.Active("Canvas/LevelComplete"));
+        Assert.Equal(2, Prefs.PassLevel);
+        Assert.Equal(0, Prefs.GetLevelPass(2));
     }
 
     [Fact]

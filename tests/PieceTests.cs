@@ -21,6 +21,20 @@ public class PieceTests
     }
 
     [Fact]
+    public void ForceFieldPushesTheBallWhileInsideAndStopsItsFallOnLeaving()
+    {
+        using var game = new TestGame();
+        game.Play("wait 0.6");
+        PlayerAt(new Vector3(30, 10));
+        Player.instance.rb2d.velocity = Vector2.zero;
+        game.Run("wait 0.1");
+        Assert.InRange(Player.instance.rb2d.velocity.y, -15f, -5f);
+        PlayerAt(new Vector3(30, 20));
+        game.Run("wait 0.02");
+        Assert.Equal(0f, Player.instance.rb2d.velocity.y);
+    }
+
+    [Fact]
     public void MeteorsFallAheadOfThePlayerForASecond()
     {
         using var game = new TestGame();
