@@ -110,7 +110,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Call(this, methodName));
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Send(this, methodName));
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public static void print(object message) => Debug.Log(message);
@@ -161,8 +161,7 @@ namespace UnityEngine
         {
             Vector3 worldPosition = position, worldScale = lossyScale;
             Quaternion worldRotation = rotation;
-            if (parentTransform != null) parentTransform.children.Remove(this);
-            else Engine.roots.Remove(gameObject);
+            Detach();
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this);
             else Engine.roots.Add(gameObject);

@@ -243,8 +243,6 @@ namespace UnityEngine
             }
         }
 
-        internal static object Call(MonoBehaviour mb, string methodName) => Send(mb, methodName);
-
         internal static void Invoke(MonoBehaviour owner, string methodName, float time) => invokes.Add((owner, methodName, now + time));
 
         internal static void CancelInvoke(MonoBehaviour owner, string methodName) =>

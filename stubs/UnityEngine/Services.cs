@@ -146,7 +146,11 @@ namespace UnityEngine
 
         internal static void Reset() => store = null;
 
-        public static void Save() => File.WriteAllText(storePath ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Data));
+        public static void Save()
+        {
+            string json = JsonSerializer.Serialize(Data);
+            File.WriteAllText(storePath, json);
+        }
     }
 
     public static class JsonUtility
