@@ -326,12 +326,13 @@ public class Advertisement : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call schedules its own UnlockPauseAd, and the earliest one clears the flag. Locking at
-    /// 0 s and again at 8 s leaves the app unlocked at 10 s, not 18 s.
+    /// Each call restarts the 10 seconds: locking at 0 s and again at 8 s leaves the app locked
+    /// until 18 s.
     /// </summary>
     public void LockPauseAd()
     {
         m_isUnlockPauseAd = true;
+        CancelInvoke("UnlockPauseAd");
         Invoke("UnlockPauseAd", 10);
     }
 

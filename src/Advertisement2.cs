@@ -110,7 +110,9 @@ public class Advertisement2 : MonoBehaviour
 
     public void VideoAdShow()
     {
-        // No pause lock is taken on this path; only the interstitial fallback below locks.
+        // The rewarded video pauses the app, so the lock keeps the pause from showing an
+        // interstitial.
+        LockPauseAd();
         m_click = null;
         UrlController.instance.UploadGameMove("Advertisement", "VideoAdShow", new Dictionary<string, object>() { { "VideoAdShow", string.Empty } });
         bool isAdPlayable = AdmobController.instance.ShowRewardBasedVideo();
@@ -203,11 +205,12 @@ public class Advertisement2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Repeated calls stack Invoke timers, and the earliest UnlockPauseAd clears the flag.
+    /// Each call restarts the 10 seconds: an earlier call's UnlockPauseAd is cancelled.
     /// </summary>
     public void LockPauseAd()
     {
         m_isUnlockPauseAd = true;
+        CancelInvoke("UnlockPauseAd");
         Invoke("UnlockPauseAd", 10);
     }
 

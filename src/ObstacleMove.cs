@@ -15,6 +15,7 @@ public class ObstacleMove : MonoBehaviour
 
 
     int direction = 1;
+    int axis = 0;
 
     bool isDirection = true;
     // Start is called before the first frame update
@@ -25,9 +26,13 @@ public class ObstacleMove : MonoBehaviour
         moveDirection = moveDistance.normalized * moveSpeed;
         startVe2 = transform.localPosition;
         endVe2 = startVe2 + moveDistance;
-        // Only the x sign picks the bounce test; a purely vertical distance moves forever without
-        // reversing.
-        if (moveDistance.x < 0)
+        // The bounce is tested on x, or on y for a purely vertical distance; that axis's sign picks
+        // the test.
+        if (moveDistance.x == 0)
+        {
+            axis = 1;
+        }
+        if (moveDistance[axis] < 0)
         {
             isDirection = false;
 
@@ -62,7 +67,7 @@ public class ObstacleMove : MonoBehaviour
                 {
                     // Reversal happens after overshooting the end, so the object can pass each
                     // bound by up to one step.
-                    if (transform.localPosition.x > endVe2.x)
+                    if (transform.localPosition[axis] > endVe2[axis])
                     {
                         direction = -1;
 
@@ -70,7 +75,7 @@ public class ObstacleMove : MonoBehaviour
                 }
                 if (direction == -1)
                 {
-                    if (transform.localPosition.x < startVe2.x)
+                    if (transform.localPosition[axis] < startVe2[axis])
                     {
                         direction = 1;
 
@@ -80,7 +85,7 @@ public class ObstacleMove : MonoBehaviour
             else {
                 if (direction == 1)
                 {
-                    if (transform.localPosition.x < endVe2.x)
+                    if (transform.localPosition[axis] < endVe2[axis])
                     {
                         direction = -1;
 
@@ -88,7 +93,7 @@ public class ObstacleMove : MonoBehaviour
                 }
                 if (direction == -1)
                 {
-                    if (transform.localPosition.x >  startVe2.x)
+                    if (transform.localPosition[axis] >  startVe2[axis])
                     {
                         direction = 1;
 

@@ -870,11 +870,11 @@ public class Player : MonoBehaviour, PlayData
             this.rb2d.freezeRotation = true;
             this.cScript.Invoke("LevelCompletePanel", 2.2f);
             this.cScript.Invoke("VedioAD", 1.5f);
-            this.rb2d.bodyType = RigidbodyType2D.Static;
             // The final heading is kept as a small per-frame drift that PlayGameUpdate applies
             // after the body is made static.
             this.overVelocity =
                 new Vector3(this.rb2d.velocity.normalized.x, this.rb2d.velocity.normalized.y) * 0.05f;
+            this.rb2d.bodyType = RigidbodyType2D.Static;
             this.rb2d.velocity = Vector2.zero;
             this.cScript.WinSource();
             this.m_camera.SetActive(true);

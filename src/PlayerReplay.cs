@@ -64,15 +64,16 @@ public class PlayerReplay : MonoBehaviour
         m_bolleffect.transform.Find("ball").GetComponent<SpriteRenderer>().sprite = playerBallSprite;
         Invoke("ActiomOver", 0.5f);
 
-        replayIndex++;
+        int index = ++replayIndex;
         // Data arrives asynchronously; FixedUpdate does nothing until the callback sets
         // StartReplay.
-        UrlController.instance.LoadLevelData(SceneManager.GetActiveScene().name, replayIndex,(dataTxt) =>
+        UrlController.instance.LoadLevelData(SceneManager.GetActiveScene().name, index,(dataTxt) =>
         {
             // Label reads scene and index, e.g. "L3_4".
-            nameText.GetComponent<TextMesh>().text = "" + SceneManager.GetActiveScene().name +"_"+ replayIndex;
+            nameText.GetComponent<TextMesh>().text = "" + SceneManager.GetActiveScene().name +"_"+ index;
             Debug.Log(dataTxt);
-            PlayerMovieDataList recs = UserData.GetManager().GetRecJsonFromUrl(dataTxt);
+            // An empty reply, where the level has no replay yet, reads as an empty record.
+            PlayerMovieDataList recs = UserData.GetManager().GetRecJsonFromUrl(dataTxt) ?? new PlayerMovieDataList() { d = new PlayerMovieData[0] };
             if (recs.d.Length > 0)
             {
                 actionTimeRec = recs.d;

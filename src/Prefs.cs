@@ -243,13 +243,13 @@ public static class Prefs
 	}
 
 	/// <summary>
-	/// Writes 1 for that skin to both PlayerPrefs and the cache; indexer assignment adds the key
-	/// when absent.
+	/// Writes 1 for that skin to both PlayerPrefs and the cache, filling the cache first so the
+	/// other saved unlocks stay in it.
 	/// </summary>
 	public static void SetSkinLock(int play)
 	{
 		PlayerPrefs.SetInt("SkinLock" + play, 1);
-		m_SkinLock[play] = 1;
+		GetSkinLock()[play] = 1;
 	}
 
 

@@ -148,8 +148,8 @@ public class SelectPlaySkin : MonoBehaviour {
         // Cell names hold the skin key, so renaming a cell breaks this parse.
         int type = int.Parse(_object.name);
         Dictionary<int, int> _skinLocks = Prefs.GetSkinLock();
-        // The old cell always gets the plain frame, even when it is still locked.
-        oldSelectClone.GetComponent<Image>().sprite = spriteAtlas.GetSprite("frame");
+        // The old cell gets the plain frame, or the locked one while it is still locked.
+        oldSelectClone.GetComponent<Image>().sprite = spriteAtlas.GetSprite(_skinLocks[oldSelect] == 1 ? "frame" : "frameNo");
         if (_skinLocks[oldSelect] == 1)
         {
             oldSelectClone.transform.Find("select").gameObject.SetActive(false);

@@ -22,13 +22,13 @@ public class StarsCreate : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Q))
         {
             isCreate = true;
-            // This flag is set but never cleared here, so StarGuide collection stays off after the
-            // first press.
+            // Stars are not collected while Q is held.
             GameController.GetGameController().isCreateStars = true;
         }
         if (Input.GetKeyUp(KeyCode.Q))
         {
             isCreate = false;
+            GameController.GetGameController().isCreateStars = false;
         }
 	    if (isCreate && Vector3.Distance(Player.instance.transform.position, lastPoint) > dis)
 	    {

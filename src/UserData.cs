@@ -62,8 +62,7 @@ public class UserData
             // is overwritten.
             string strpath = LocalPath("/" + string.Format("Rec{0}.json", name));
 
-            // With ASCII encoding, any non-ASCII character is written as '?'.
-            File.WriteAllText(strpath, data,Encoding.ASCII);
+            File.WriteAllText(strpath, data);
         }
         catch (System.Exception)
         {
@@ -80,15 +79,16 @@ public class UserData
     private string GetTextForStreamingAssets(string path)
     {
         WWW contentt = new WWW(LocalPath(path));
+        // Blocks until the request reports done, so the error and text are read only once it is
+        // complete.
+        while (!contentt.isDone)
+        {
+
+        }
         if (contentt.error != null)
         {
             Debug.LogError("error : " + LocalPath(path));
             return string.Empty;
-        }
-        // Blocks until the request reports done, so the text is read only once it is complete.
-        while (!contentt.isDone)
-        {
-
         }
         return contentt.text;
     }

@@ -147,6 +147,15 @@ public class AdTests
     }
 
     [Fact]
+    public void AdmobRewardedVideoKeepsThePauseFromShowingAnInterstitial()
+    {
+        using var game = new TestGame();
+        game.Run("wait 1", "call Advertisement2.GetAdvertisement", "wait 0.1", "call Advertisement2.VideoAdShow", "pause", "resume");
+        Assert.True(TestGame.Logged("[ad] AdMob rewarded video rewarded-skip-level shown"));
+        Assert.False(TestGame.Logged("[ad] AdMob interstitial"));
+    }
+
+    [Fact]
     public void GrabbingVibratesAndEscapeTwiceQuits()
     {
         using var game = new TestGame();

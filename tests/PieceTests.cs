@@ -53,18 +53,19 @@ public class PieceTests
     }
 
     [Theory]
-    [InlineData(4f, 8f, 12f)]
-    [InlineData(-4f, 4f, 8f)]
-    public void MovingObstacleTurnsBackJustPastEachEnd(float distance, float low, float high)
+    [InlineData(4f, 0f, 8f, 12f)]
+    [InlineData(-4f, 0f, 4f, 8f)]
+    [InlineData(0f, 4f, 18f, 22f)]
+    public void MovingObstacleTurnsBackJustPastEachEnd(float x, float y, float low, float high)
     {
         using var game = new TestGame();
         game.Play();
-        TestGame.Find("ObstacleMove").GetComponent<ObstacleMove>().moveDistance = new Vector2(distance, 0);
+        TestGame.Find("ObstacleMove").GetComponent<ObstacleMove>().moveDistance = new Vector2(x, y);
         var seen = new List<float>();
         for (int frame = 0; frame < 400; frame++)
         {
             game.Run("wait 0.016");
-            seen.Add(TestGame.Find("ObstacleMove").transform.position.x);
+            seen.Add(TestGame.Find("ObstacleMove").transform.position[x == 0 ? 1 : 0]);
         }
         Assert.InRange(seen.Max(), high, high + 0.05f);
         Assert.InRange(seen.Min(), low - 0.05f, low);
@@ -113,7 +114,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void HoldingQLaysStarsAlongThePath()
+    public void HoldingQLaysStarsThatAreCollectedOnceItIsLetGo()
     {
         using var game = new TestGame();
         game.Play("wait 0.6", "hold Q");
@@ -122,10 +123,10 @@ public class PieceTests
             PlayerAt(new Vector3(x * 1.5f, 12));
             game.Run("wait 0.05");
         }
-        game.Run("free Q", "wait 0.5");
         Assert.Equal(5, TestGame.Find("StarsCreate").transform.childCount);
-        Assert.True(GameController.GetGameController().isCreateStars);
         Assert.Equal(0, GameController.GetGameController().CurStarsNumber);
+        game.Run("free Q", "wait 0.1");
+        Assert.True(GameController.GetGameController().CurStarsNumber > 0);
     }
 
     [Fact]

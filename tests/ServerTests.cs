@@ -152,7 +152,9 @@ public class ServerTests
     public void ReplayStartSpawnsGhostsOfDownloadedReplays()
     {
         using var game = new TestGame();
-        game.Play("wait 4", "click Over/Replay CanvasScript.Replay", "wait 1");
+        game.Play("wait 4");
+        Assert.False(TestGame.Logged("NullReferenceException"));
+        game.Run("click Over/Replay CanvasScript.Replay", "wait 1");
         PlayerReplay ghost = TestGame.Live<PlayerReplay>();
         Assert.True(ghost.StartReplay);
         Assert.Equal("1_" + PlayerReplay.replayIndex, ghost.transform.parent.Find("name").GetComponent<TextMesh>().text);

@@ -39,9 +39,9 @@ namespace DAP {
 
 		private static IDuAdNetworkBridge createInstance()
 		{
-			// Every platform other than the macOS editor gets the Android bridge; the base
-			// bridge's LoadNotification does nothing.
-			if (Application.platform != RuntimePlatform.OSXEditor)
+			// Android gets the Android bridge; elsewhere the base bridge's LoadNotification does
+			// nothing.
+			if (Application.platform == RuntimePlatform.Android)
 			{
 				return new DuAdNetworkBridgeAndroid();
 			}

@@ -1,6 +1,6 @@
 /*
- * Stand-in for the Unity engine: the services the scripts call. Time, Screen, Application (its
- * data folder moves with the environment variable GAME_DATA), Input as the host sets it,
+ * Stand-in for the Unity engine: the services the scripts call. Time, Screen, Application (an
+ * Android device; its data folder moves with the environment variable GAME_DATA), Input as the host sets it,
  * SystemInfo, PlayerPrefs kept in a file in the data folder, JsonUtility over public fields, Debug,
  * WWW (an http address is a form POST or GET run in the background; a plain path reads the file),
  * SceneManager, Resources (registered prefabs and blank placeholders), Analytics and the Android
@@ -35,14 +35,14 @@ namespace UnityEngine
         public static int height => 720;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, IPhonePlayer = 8, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
         public static string version => "1.0";
         public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         public static string persistentDataPath
