@@ -7,7 +7,6 @@
 using UnityEngine;
 
 using System.IO;
-using System.Text;
 
 using System;
 

@@ -1,10 +1,10 @@
 /*
  * Stand-in for the Unity engine: the services the scripts call. Time, Screen, Application (an
- * Android device; its data folder moves with the environment variable GAME_DATA), Input as the host sets it,
- * SystemInfo, PlayerPrefs kept in a file in the data folder, JsonUtility over public fields, Debug,
- * WWW (an http address is a form POST or GET run in the background; a plain path reads the file),
- * SceneManager, Resources (registered prefabs and blank placeholders), Analytics and the Android
- * Java bridge, whose Java side is C# methods called by name.
+ * Android device; its data folder moves with the environment variable GAME_DATA), Input as the
+ * host sets it, SystemInfo, PlayerPrefs kept in a file in the data folder, JsonUtility over public
+ * fields, Debug, WWW (an http address is a form POST or GET run in the background; a plain path
+ * reads the file), SceneManager, Resources (registered prefabs and blank placeholders), Analytics
+ * and the Android Java bridge, whose Java side is C# methods called by name.
  */
 using System;
 using System.Collections.Generic;
