@@ -289,12 +289,12 @@ public class Player : MonoBehaviour, PlayData
 
         MMVibrationManager.Haptic(HapticTypes.MediumImpact);
         this.cScript.audioSource.PlayOneShot(this.cScript.swing);
-        float num = 1000000f;
-        float num2 = 1000000f;
-        float num3 = 1000000f;
-        float num4 = 1000000f;
-        AnchoredJoint2D[] array = new AnchoredJoint2D[4];
-        AnchoredJoint2D y = null;
+        float upperRightDistance = 1000000f;
+        float lowerRightDistance = 1000000f;
+        float upperLeftDistance = 1000000f;
+        float lowerLeftDistance = 1000000f;
+        AnchoredJoint2D[] nearestHooks = new AnchoredJoint2D[4];
+        AnchoredJoint2D heldHook = null;
         for (int i = 0; i < this.activeHooks.Count; i++)
         {
             float magnitude = (base.transform.position - this.activeHooks[i].transform.position).magnitude;
@@ -307,48 +307,49 @@ public class Player : MonoBehaviour, PlayData
                     // when no other upper-right hook exists.
                     if (this.currentHook != null && this.currentHook == this.activeHooks[i])
                     {
-                        y = this.activeHooks[i];
+                        heldHook = this.activeHooks[i];
                     }
-                    else if (magnitude <= num)
+                    else if (magnitude <= upperRightDistance)
                     {
-                        array[0] = this.activeHooks[i];
-                        num = magnitude;
+                        nearestHooks[0] = this.activeHooks[i];
+                        upperRightDistance = magnitude;
                     }
                 }
-                else if (magnitude <= num2)
+                else if (magnitude <= lowerRightDistance)
                 {
-                    array[1] = this.activeHooks[i];
-                    num2 = magnitude;
+                    nearestHooks[1] = this.activeHooks[i];
+                    lowerRightDistance = magnitude;
                 }
             }
             else if (this.activeHooks[i].transform.position.y >= base.transform.position.y)
             {
-                if (magnitude <= num3)
+                if (magnitude <= upperLeftDistance)
                 {
-                    array[2] = this.activeHooks[i];
-                    num3 = magnitude;
+                    nearestHooks[2] = this.activeHooks[i];
+                    upperLeftDistance = magnitude;
                 }
             }
-            else if (magnitude <= num4)
+            else if (magnitude <= lowerLeftDistance)
             {
-                array[3] = this.activeHooks[i];
-                num4 = magnitude;
+                nearestHooks[3] = this.activeHooks[i];
+                lowerLeftDistance = magnitude;
             }
         }
 
-        if (array[0] == null && y != null)
+        if (nearestHooks[0] == null && heldHook != null)
         {
-            array[0] = y;
+            nearestHooks[0] = heldHook;
         }
 
-        float[] distances = new float[] { num, num2, num3, num4 };
-        AnchoredJoint2D anchoredJoint2D = null;
+        float[] distances = new float[]
+            { upperRightDistance, lowerRightDistance, upperLeftDistance, lowerLeftDistance };
+        AnchoredJoint2D chosenHook = null;
         float distance = 10f;
-        for (int j = 0; j < array.Length; j++)
+        for (int j = 0; j < nearestHooks.Length; j++)
         {
-            if (array[j] != null)
+            if (nearestHooks[j] != null)
             {
-                anchoredJoint2D = array[j];
+                chosenHook = nearestHooks[j];
                 // The rope length is set to the current distance, so attaching does not yank the
                 // ball. The starting value of 10 is replaced whenever a hook was found.
                 distance = distances[j];
@@ -357,15 +358,15 @@ public class Player : MonoBehaviour, PlayData
         }
 
         // When activeHooks is not empty at least one set holds a hook, so this is not null.
-        anchoredJoint2D.connectedBody = rb2d;
-        if (anchoredJoint2D.gameObject.GetComponent<SpringJoint2D>() != null)
+        chosenHook.connectedBody = rb2d;
+        if (chosenHook.gameObject.GetComponent<SpringJoint2D>() != null)
         {
-            anchoredJoint2D.gameObject.GetComponent<SpringJoint2D>().distance = distance;
+            chosenHook.gameObject.GetComponent<SpringJoint2D>().distance = distance;
         }
 
-        this.currentHook = anchoredJoint2D.gameObject;
+        this.currentHook = chosenHook.gameObject;
         this.currentHook.GetComponent<HookTriggerScript>().SetActionCercle(true);
-        anchoredJoint2D.GetComponent<SpriteRenderer>().sprite = this.activehookSprite;
+        chosenHook.GetComponent<SpriteRenderer>().sprite = this.activehookSprite;
         if (rb2d.velocity.x < 0f)
         {
             this.playerSpriteRenderer.sprite = this.playerFinishRight;
@@ -382,42 +383,42 @@ public class Player : MonoBehaviour, PlayData
         m_pull = 5f;
         // angularVelocity is in degrees per second, so dividing by -180 gives a scaled spin value.
         // Spin under 10 gives a boost of 10, under 15 gives 5, and anything faster gives none.
-        float num5 = -this.rb2d.angularVelocity / 180f;
+        float spinBoost = -this.rb2d.angularVelocity / 180f;
         Vector3 vector = this.currentHook.transform.position - base.transform.position;
-        Vector3 vector2 = Quaternion.Euler(0f, 0f, 90f) * vector;
-        Vector3 vector3 = Quaternion.Euler(0f, 0f, -90f) * vector;
-        if (num5 < 10f)
+        Vector3 leftTangent = Quaternion.Euler(0f, 0f, 90f) * vector;
+        Vector3 rightTangent = Quaternion.Euler(0f, 0f, -90f) * vector;
+        if (spinBoost < 10f)
         {
-            num5 = 10f;
+            spinBoost = 10f;
         }
-        else if (num5 < 15f)
+        else if (spinBoost < 15f)
         {
-            num5 = 5f;
+            spinBoost = 5f;
         }
         else
         {
-            num5 = 0f;
+            spinBoost = 0f;
         }
 
         // The ball's speed is redirected along whichever rope tangent is closer to its current
         // motion, so swinging keeps its direction. The extra boost is added only when grabbing a
         // hook other than the one held just before.
-        if (Vector3.Angle(this.rb2d.velocity, vector2) < 90f)
+        if (Vector3.Angle(this.rb2d.velocity, leftTangent) < 90f)
         {
-            vector2.Normalize();
-            vector = vector2 * this.rb2d.velocity.magnitude;
+            leftTangent.Normalize();
+            vector = leftTangent * this.rb2d.velocity.magnitude;
             if (this.OldCurrentHook == null || this.OldCurrentHook != this.currentHook)
             {
-                vector += vector2 * num5 * 0.3f;
+                vector += leftTangent * spinBoost * 0.3f;
             }
         }
         else
         {
-            vector3.Normalize();
-            vector = vector3 * this.rb2d.velocity.magnitude;
+            rightTangent.Normalize();
+            vector = rightTangent * this.rb2d.velocity.magnitude;
             if (this.OldCurrentHook == null || this.OldCurrentHook != this.currentHook)
             {
-                vector += vector3 * num5 * 0.3f;
+                vector += rightTangent * spinBoost * 0.3f;
             }
         }
 
