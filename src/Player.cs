@@ -227,8 +227,8 @@ public class Player : MonoBehaviour, PlayData
         this.m_bolleffect.transform.position = base.transform.position;
         this.m_bolleffect.transform.Find("man").GetComponent<SpriteRenderer>().sprite = this.playerFinishLift;
         this.m_bolleffect.transform.Find("ball").GetComponent<SpriteRenderer>().sprite = this.playerBallSprite;
-        GameObject x = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("Prefab/JianTou"));
-        x.transform.position = new Vector3(-0.4f, 5f, 0f);
+        GameObject arrow = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("Prefab/JianTou"));
+        arrow.transform.position = new Vector3(-0.4f, 5f, 0f);
         base.Invoke("ActiomOver", 0.5f);
         this.actionTimeRec = GameController.GetGameController().actionTimeRec;
         this.finishLine = GameObject.FindGameObjectsWithTag("Finish");
@@ -251,7 +251,7 @@ public class Player : MonoBehaviour, PlayData
         if (Prefs.CurLevel <= 5)
             GameController.GetGameController().PlayRange = 2f;
         else if (Prefs.CurLevel <= 15)
-            GameController.GetGameController().PlayRange = 2f - (float)(Prefs.CurLevel - 5) / 10f;
+            GameController.GetGameController().PlayRange = 2f - (Prefs.CurLevel - 5) / 10f;
         else
             GameController.GetGameController().PlayRange = 1f;
     }
@@ -552,7 +552,7 @@ public class Player : MonoBehaviour, PlayData
             }
 
             vector.Normalize();
-            float z = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+            float z = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
             base.transform.rotation = Quaternion.Euler(0f, 0f, z - 90f);
             // A drag of more than 150 pixels sideways from the last anchor point while holding
             // adds 5 units of horizontal speed. The push is skipped when the ball already moves
@@ -763,8 +763,8 @@ public class Player : MonoBehaviour, PlayData
         this.playerSpriteRenderer.enabled = false;
         this.cScript.OverSource();
         this.cScript.Invoke("OverPanel", 1f);
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.overEffect);
-        gameObject.transform.position = Player.instance.transform.position;
+        GameObject effect = UnityEngine.Object.Instantiate<GameObject>(this.overEffect);
+        effect.transform.position = Player.instance.transform.position;
         GameController.GetGameController().LevelStarsNumber = GameController.GetGameController().StarsNumber;
         GameController.GetGameController().LevelCurStarsNumber = GameController.GetGameController().CurStarsNumber;
         PlayerMovieDataList playerMovieDataList = new PlayerMovieDataList();
@@ -794,12 +794,12 @@ public class Player : MonoBehaviour, PlayData
         }
 
         this.actionRecString = JsonUtility.ToJson(playerMovieDataList);
-        float num = (float)GameController.GetGameController().LevelCurStarsNumber;
-        float num2 = (float)GameController.GetGameController().LevelStarsNumber;
+        float levelCurStarsNumber = GameController.GetGameController().LevelCurStarsNumber;
+        float levelStarsNumber = GameController.GetGameController().LevelStarsNumber;
         // Score is the share of stars collected, as a whole percent: 2 of 3 gives 66. When the
         // level has no stars it counts as full, giving 100.
-        num2 = ((num2 == 0f) ? 1f : (num / num2));
-        int num3 = (int)(num2 * 100f);
+        levelStarsNumber = ((levelStarsNumber == 0f) ? 1f : (levelCurStarsNumber / levelStarsNumber));
+        int starPercent = (int)(levelStarsNumber * 100f);
         // Scene names with an "s" are secret levels, names under 200 are normal levels, and the
         // rest are race levels keyed as 199 + RaceLevel. int.Parse throws if a name fits none of
         // these.
@@ -816,7 +816,7 @@ public class Player : MonoBehaviour, PlayData
             });
             // The first argument is 0 for a failed run here and 1 in WinGame; the rest of the
             // payload matches.
-            UrlController.instance.SetLevelData(0, "s" + Prefs.SecretCurLevel, this.gameTime, num3,
+            UrlController.instance.SetLevelData(0, "s" + Prefs.SecretCurLevel, this.gameTime, starPercent,
                 this.actionRecString);
             return;
         }
@@ -832,7 +832,7 @@ public class Player : MonoBehaviour, PlayData
                     "Time", this.gameTime
                 }
             });
-            UrlController.instance.SetLevelData(0, Prefs.CurLevel.ToString(), this.gameTime, num3,
+            UrlController.instance.SetLevelData(0, Prefs.CurLevel.ToString(), this.gameTime, starPercent,
                 this.actionRecString);
             return;
         }
@@ -846,7 +846,7 @@ public class Player : MonoBehaviour, PlayData
                 "Time", this.gameTime
             }
         });
-        UrlController.instance.SetLevelData(0, (199 + Prefs.RaceLevel).ToString(), this.gameTime, num3,
+        UrlController.instance.SetLevelData(0, (199 + Prefs.RaceLevel).ToString(), this.gameTime, starPercent,
             this.actionRecString);
     }
 
@@ -902,10 +902,10 @@ public class Player : MonoBehaviour, PlayData
             }
 
             actionRecString = JsonUtility.ToJson(playerMovieDataList);
-            float num = GameController.GetGameController().LevelCurStarsNumber;
-            float num2 = GameController.GetGameController().LevelStarsNumber;
-            num2 = ((num2 == 0f) ? 1f : (num / num2));
-            int num3 = (int)(num2 * 100f);
+            float levelCurStarsNumber = GameController.GetGameController().LevelCurStarsNumber;
+            float levelStarsNumber = GameController.GetGameController().LevelStarsNumber;
+            levelStarsNumber = ((levelStarsNumber == 0f) ? 1f : (levelCurStarsNumber / levelStarsNumber));
+            int starPercent = (int)(levelStarsNumber * 100f);
             if (SceneManager.GetActiveScene().name.Contains("s"))
             {
                 UrlController.instance.UploadGameMove("Game", "WinTime", new Dictionary<string, object>
@@ -917,7 +917,7 @@ public class Player : MonoBehaviour, PlayData
                         "Time", this.gameTime
                     }
                 });
-                UrlController.instance.SetLevelData(1, "s" + Prefs.SecretCurLevel, this.gameTime, num3,
+                UrlController.instance.SetLevelData(1, "s" + Prefs.SecretCurLevel, this.gameTime, starPercent,
                     this.actionRecString);
                 return;
             }
@@ -933,7 +933,7 @@ public class Player : MonoBehaviour, PlayData
                         "Time", this.gameTime
                     }
                 });
-                UrlController.instance.SetLevelData(1, Prefs.CurLevel.ToString(), this.gameTime, num3,
+                UrlController.instance.SetLevelData(1, Prefs.CurLevel.ToString(), this.gameTime, starPercent,
                     this.actionRecString);
                 return;
             }
@@ -947,7 +947,7 @@ public class Player : MonoBehaviour, PlayData
                     "Time", this.gameTime
                 }
             });
-            UrlController.instance.SetLevelData(1, (199 + Prefs.RaceLevel).ToString(), this.gameTime, num3,
+            UrlController.instance.SetLevelData(1, (199 + Prefs.RaceLevel).ToString(), this.gameTime, starPercent,
                 this.actionRecString);
             return;
         }
@@ -1014,7 +1014,7 @@ public class Player : MonoBehaviour, PlayData
             }
 
             vector.Normalize();
-            float z = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+            float z = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
             base.transform.rotation = Quaternion.Euler(0f, 0f, z - 90f);
         }
         else if (this.m_isstart)
