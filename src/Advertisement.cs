@@ -29,7 +29,7 @@ public class Advertisement : MonoBehaviour
     /// <summary>
     /// Single instance handed out by GetAdvertisement, which is the only place that assigns it.
     /// </summary>
-    private static Advertisement ienter = null;
+    private static Advertisement instance = null;
 
     AdvertisementType m_advertisementType = AdvertisementType.A_Null;
 
@@ -53,13 +53,13 @@ public class Advertisement : MonoBehaviour
     {
         // AddComponent runs Awake on the new object, so event registration and DontDestroyOnLoad
         // are done before the instance is returned.
-        if (ienter == null)
+        if (instance == null)
         {
             GameObject go = new GameObject("Advertisement");
-            ienter = go.AddComponent<Advertisement>();
+            instance = go.AddComponent<Advertisement>();
         }
 
-        return ienter;
+        return instance;
     }
 
     private void Awake()

@@ -15,7 +15,7 @@ using GoogleMobileAds.Api.Mediation.AppLovin;
 
 public class Advertisement2 : MonoBehaviour
 {
-    static private Advertisement2 ienter = null;
+    static private Advertisement2 instance = null;
     private AdvertisementType m_advertisementType = AdvertisementType.A_Null;
 
     public System.Action m_click;
@@ -24,14 +24,14 @@ public class Advertisement2 : MonoBehaviour
 
     public static Advertisement2 GetAdvertisement()
     {
-        if (ienter == null)
+        if (instance == null)
         {
             GameObject go = new GameObject("Advertisement2");
 
-            ienter = go.AddComponent<Advertisement2>();
+            instance = go.AddComponent<Advertisement2>();
         }
 
-        return ienter;
+        return instance;
     }
 
     void Awake()
